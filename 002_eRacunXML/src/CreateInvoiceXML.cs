@@ -397,8 +397,8 @@ namespace eRacun.XML
             // position is.
             using (MemoryStream stream = new MemoryStream())
             {
-                XmlSerializer slizer = new XmlSerializer(typeof(InvoiceType));
-                slizer.Serialize(stream, testInvoice, ns);
+                XmlSerializer serializer = new XmlSerializer(typeof(InvoiceType));
+                serializer.Serialize(stream, testInvoice, ns);
                 // XmlSerializer leaves the stream at its end, so Position is rewound before
                 // XmlDocument.Load, which reads from the current position.
                 stream.Position = 0;
@@ -412,17 +412,17 @@ namespace eRacun.XML
 
                 rawXml.Replace(patternToRemove, "");
 
-                var xmlSrl = new com.sun.org.apache.xalan.@internal.xsltc.trax.TransformerFactoryImpl();
+                var transformerFactory = new com.sun.org.apache.xalan.@internal.xsltc.trax.TransformerFactoryImpl();
 
                 // "Invoice" is passed to the signer as the document name. The certificate path and
                 // password come from the constructor unchanged.
-                UBLSigner sigher = new UBLSigner(this.clientCertificatePath, this.clientCertificatePassword, "Invoice");
+                UBLSigner signer = new UBLSigner(this.clientCertificatePath, this.clientCertificatePassword, "Invoice");
 
                 // The bytes handed to the signer are exactly what XmlSerializer wrote, including
                 // its XML declaration and the cac/cbc/ext prefixes registered above.
-                var signedWcfXml = sigher.signUBLDocument(stream.ToArray());
+                var signedInvoice = signer.signUBLDocument(stream.ToArray());
 
-                return signedWcfXml;
+                return signedInvoice;
             }
         }
 
@@ -778,8 +778,8 @@ namespace eRacun.XML
             // receives the raw serializer bytes.
             using (MemoryStream stream = new MemoryStream())
             {
-                XmlSerializer slizer = new XmlSerializer(typeof(InvoiceType));
-                slizer.Serialize(stream, testInvoice, ns);
+                XmlSerializer serializer = new XmlSerializer(typeof(InvoiceType));
+                serializer.Serialize(stream, testInvoice, ns);
                 stream.Position = 0;
 
                 XmlDocument doc = new XmlDocument();
@@ -791,13 +791,13 @@ namespace eRacun.XML
 
                 rawXml.Replace(patternToRemove, "");
 
-                var xmlSrl = new com.sun.org.apache.xalan.@internal.xsltc.trax.TransformerFactoryImpl();
+                var transformerFactory = new com.sun.org.apache.xalan.@internal.xsltc.trax.TransformerFactoryImpl();
 
-                UBLSigner sigher = new UBLSigner(this.clientCertificatePath, this.clientCertificatePassword, "Invoice");
+                UBLSigner signer = new UBLSigner(this.clientCertificatePath, this.clientCertificatePassword, "Invoice");
 
-                var signedWcfXml = sigher.signUBLDocument(stream.ToArray());
+                var signedInvoice = signer.signUBLDocument(stream.ToArray());
 
-                return signedWcfXml;
+                return signedInvoice;
             }
         }
 
@@ -1167,8 +1167,8 @@ namespace eRacun.XML
 
             using (MemoryStream stream = new MemoryStream())
             {
-                XmlSerializer slizer = new XmlSerializer(typeof(InvoiceType));
-                slizer.Serialize(stream, testInvoice, ns);
+                XmlSerializer serializer = new XmlSerializer(typeof(InvoiceType));
+                serializer.Serialize(stream, testInvoice, ns);
                 stream.Position = 0;
 
                 XmlDocument doc = new XmlDocument();
@@ -1179,20 +1179,18 @@ namespace eRacun.XML
                 string patternToRemove = "\\\"";
                 rawXml.Replace(patternToRemove, "");
 
-                var xmlSrl = new com.sun.org.apache.xalan.@internal.xsltc.trax.TransformerFactoryImpl();
-                UBLSigner sigher = new UBLSigner(this.clientCertificatePath, this.clientCertificatePassword, "Invoice");
+                var transformerFactory = new com.sun.org.apache.xalan.@internal.xsltc.trax.TransformerFactoryImpl();
+                UBLSigner signer = new UBLSigner(this.clientCertificatePath, this.clientCertificatePassword, "Invoice");
 
-                var signedWcfXml = sigher.signUBLDocument(stream.ToArray());
+                var signedInvoice = signer.signUBLDocument(stream.ToArray());
 
                 //Test SIGNED XML
-                XmlDocument laer = new XmlDocument();
+                XmlDocument signedDoc = new XmlDocument();
 
-                var aa = UTF8Encoding.UTF8.GetString(signedWcfXml);
+                signedDoc.LoadXml(Encoding.UTF8.GetString(signedInvoice));
+                var xmlString = signedDoc.InnerXml;
 
-                laer.LoadXml(aa);
-                var xmlString = laer.InnerXml;
-
-                return signedWcfXml;
+                return signedInvoice;
             }
         }
 
@@ -1547,8 +1545,8 @@ namespace eRacun.XML
 
             using (MemoryStream stream = new MemoryStream())
             {
-                XmlSerializer slizer = new XmlSerializer(typeof(InvoiceType));
-                slizer.Serialize(stream, testInvoice, ns);
+                XmlSerializer serializer = new XmlSerializer(typeof(InvoiceType));
+                serializer.Serialize(stream, testInvoice, ns);
                 stream.Position = 0;
 
                 XmlDocument doc = new XmlDocument();
@@ -1559,20 +1557,18 @@ namespace eRacun.XML
                 string patternToRemove = "\\\"";
                 rawXml.Replace(patternToRemove, "");
 
-                var xmlSrl = new com.sun.org.apache.xalan.@internal.xsltc.trax.TransformerFactoryImpl();
-                UBLSigner sigher = new UBLSigner(this.clientCertificatePath, this.clientCertificatePassword, "Invoice");
+                var transformerFactory = new com.sun.org.apache.xalan.@internal.xsltc.trax.TransformerFactoryImpl();
+                UBLSigner signer = new UBLSigner(this.clientCertificatePath, this.clientCertificatePassword, "Invoice");
 
-                var signedWcfXml = sigher.signUBLDocument(stream.ToArray());
+                var signedInvoice = signer.signUBLDocument(stream.ToArray());
 
                 //Test SIGNED XML
-                XmlDocument laer = new XmlDocument();
+                XmlDocument signedDoc = new XmlDocument();
 
-                var aa = UTF8Encoding.UTF8.GetString(signedWcfXml);
+                signedDoc.LoadXml(Encoding.UTF8.GetString(signedInvoice));
+                var xmlString = signedDoc.InnerXml;
 
-                laer.LoadXml(aa);
-                var xmlString = laer.InnerXml;
-
-                return signedWcfXml;
+                return signedInvoice;
             }
         }
         

@@ -98,7 +98,7 @@ namespace eRacun.XML
                 TaxTypeCode = new TaxTypeCodeType() { Value = "S" }
             };
 
-            var ss = new TaxSchemeType()
+            var freTaxScheme = new TaxSchemeType()
             {
                 ID = new IDType() { Value = "FRE" }
             };
@@ -497,7 +497,7 @@ namespace eRacun.XML
                 TaxTypeCode = new TaxTypeCodeType() { Value = "S" }
             };
 
-            var ss = new TaxSchemeType()
+            var freTaxScheme = new TaxSchemeType()
             {
                 ID = new IDType() { Value = "FRE" }
             };
@@ -868,14 +868,14 @@ namespace eRacun.XML
 
             var currency = "HRK";
 
-            // Here taxScheme is the "FRE" scheme and taxScheme2 is "VAT" with type "S". The
-            // customer is given taxScheme2, while the supplier gets its own new "FRE" instance.
-            var taxScheme = new TaxSchemeType()
+            // Here freTaxScheme is the "FRE" scheme and taxScheme is "VAT" with type "S". The
+            // customer is given taxScheme, while the supplier gets its own new "FRE" instance.
+            var freTaxScheme = new TaxSchemeType()
             {
                 ID = new IDType() { Value = "FRE" }
             };
 
-            var taxScheme2 = new TaxSchemeType()
+            var taxScheme = new TaxSchemeType()
             {
                 ID = new IDType() { Value = "VAT" },
                 TaxTypeCode = new TaxTypeCodeType() { Value = "S" }
@@ -965,7 +965,7 @@ namespace eRacun.XML
 
             var party_tax_scheme = new PartyTaxSchemeType();
             party_tax_scheme.CompanyID = new CompanyIDType() { Value = "HR85821130368" };
-            party_tax_scheme.TaxScheme = taxScheme2;
+            party_tax_scheme.TaxScheme = taxScheme;
 
             customerParty.Party.PartyTaxScheme = new PartyTaxSchemeType[] { party_tax_scheme };
 
@@ -1046,7 +1046,7 @@ namespace eRacun.XML
                 }
             };
 
-            TaxExemptionReasonCodeType DiscountReasonCode = new TaxExemptionReasonCodeType() { Value = "O" };
+            TaxExemptionReasonCodeType taxExemptionReasonCode = new TaxExemptionReasonCodeType() { Value = "O" };
 
 
             TaxTotalType taxTotal = new TaxTotalType();
@@ -1056,10 +1056,10 @@ namespace eRacun.XML
             // tax amount stays 0 because the rate is 0.
             taxSubtotal.TaxableAmount = new TaxableAmountType() { Value = Convert.ToDecimal("82"), currencyID = currency };
             taxSubtotal.TaxAmount = new TaxAmountType() { Value = Convert.ToDecimal("0"), currencyID = currency };
-            // tc1 carries the exemption reason and is used only in the document-level subtotal.
-            // tc2 has no reason and is shared by both lines, so both lines serialize the same
-            // category.
-            TaxCategoryType tc1 = new TaxCategoryType()
+            // subtotalTaxCategory carries the exemption reason and is used only in the document-level
+            // subtotal. lineTaxCategory has no reason and is shared by both lines, so both lines
+            // serialize the same category.
+            TaxCategoryType subtotalTaxCategory = new TaxCategoryType()
             {
                 ID = new IDType() { Value = "E" },
                 Percent = new PercentType1() { Value = Convert.ToDecimal("0") },
@@ -1071,7 +1071,7 @@ namespace eRacun.XML
             };
 
 
-            TaxCategoryType tc2 = new TaxCategoryType()
+            TaxCategoryType lineTaxCategory = new TaxCategoryType()
             {
                 ID = new IDType() { Value = "E" },
                 Percent = new PercentType1() { Value = Convert.ToDecimal("0") },
@@ -1081,7 +1081,7 @@ namespace eRacun.XML
                 },
             };
 
-            taxSubtotal.TaxCategory = tc1;
+            taxSubtotal.TaxCategory = subtotalTaxCategory;
 
             taxTotal.TaxSubtotal = new TaxSubtotalType[] { taxSubtotal };
             
@@ -1124,7 +1124,7 @@ namespace eRacun.XML
 
             il.Item.ClassifiedTaxCategory = new TaxCategoryType[]
             {
-                tc2
+                lineTaxCategory
             };
 
             il.Item.Name = new NameType1() { Value = "Artikal 1" };
@@ -1150,7 +1150,7 @@ namespace eRacun.XML
 
             il.Item.ClassifiedTaxCategory = new TaxCategoryType[]
             {
-               tc2
+               lineTaxCategory
             };
 
             il.Item.Name = new NameType1() { Value = "Artikal 2" };
@@ -1260,12 +1260,12 @@ namespace eRacun.XML
 
             var currency = "HRK";
 
-            var taxScheme = new TaxSchemeType()
+            var freTaxScheme = new TaxSchemeType()
             {
                 ID = new IDType() { Value = "FRE" }
             };
 
-            var taxScheme2 = new TaxSchemeType()
+            var taxScheme = new TaxSchemeType()
             {
                 ID = new IDType() { Value = "VAT" },
                 TaxTypeCode = new TaxTypeCodeType() { Value = "S" }
@@ -1299,14 +1299,14 @@ namespace eRacun.XML
             party_name.Name = new NameType1() { Value = "naziv" };
             supplierParty.Party.PartyName = new PartyNameType[] { party_name };
 
-            // The supplier is registered under taxScheme2 ("VAT"), which is what separates this
-            // sample from the exempt one. The "FRE" taxScheme is not attached anywhere.
+            // The supplier is registered under taxScheme ("VAT"), which is what separates this
+            // sample from the exempt one. The "FRE" freTaxScheme is not attached anywhere.
             supplierParty.Party.PartyTaxScheme = new PartyTaxSchemeType[] {
                 new PartyTaxSchemeType() {
                     CompanyID =  new CompanyIDType() {
                          Value = "HR12345678903",
                     },
-                    TaxScheme = taxScheme2
+                    TaxScheme = taxScheme
                 }
             };
 
@@ -1354,7 +1354,7 @@ namespace eRacun.XML
 
             var party_tax_scheme = new PartyTaxSchemeType();
             party_tax_scheme.CompanyID = new CompanyIDType() { Value = "HR85821130368" };
-            party_tax_scheme.TaxScheme = taxScheme2;
+            party_tax_scheme.TaxScheme = taxScheme;
 
             customerParty.Party.PartyTaxScheme = new PartyTaxSchemeType[] { party_tax_scheme };
 
@@ -1438,9 +1438,9 @@ namespace eRacun.XML
             // The taxable amount of 82 must equal the sum of line nets in category "AE": 32 + 50.
             taxSubtotal.TaxableAmount = new TaxableAmountType() { Value = Convert.ToDecimal("82"), currencyID = currency };
             taxSubtotal.TaxAmount = new TaxAmountType() { Value = Convert.ToDecimal("0"), currencyID = currency };
-            // tc1 carries the reverse-charge exemption text and is used only in the subtotal. tc2
-            // is shared by both lines, so changing it changes both.
-            TaxCategoryType tc1 = new TaxCategoryType()
+            // subtotalTaxCategory carries the reverse-charge exemption text and is used only in the
+            // subtotal. lineTaxCategory is shared by both lines, so changing it changes both.
+            TaxCategoryType subtotalTaxCategory = new TaxCategoryType()
             {
                 ID = new IDType() { Value = "AE" },
                 Percent = new PercentType1() { Value = Convert.ToDecimal("0") },
@@ -1452,7 +1452,7 @@ namespace eRacun.XML
             };
 
 
-            TaxCategoryType tc2 = new TaxCategoryType()
+            TaxCategoryType lineTaxCategory = new TaxCategoryType()
             {
                 ID = new IDType() { Value = "AE" },
                 Percent = new PercentType1() { Value = Convert.ToDecimal("0") },
@@ -1462,7 +1462,7 @@ namespace eRacun.XML
                 },
             };
 
-            taxSubtotal.TaxCategory = tc1;
+            taxSubtotal.TaxCategory = subtotalTaxCategory;
 
             taxTotal.TaxSubtotal = new TaxSubtotalType[] { taxSubtotal };
 
@@ -1503,7 +1503,7 @@ namespace eRacun.XML
 
             il.Item.ClassifiedTaxCategory = new TaxCategoryType[]
             {
-                tc2
+                lineTaxCategory
             };
 
             il.Item.Name = new NameType1() { Value = "Artikal 1" };
@@ -1528,7 +1528,7 @@ namespace eRacun.XML
 
             il.Item.ClassifiedTaxCategory = new TaxCategoryType[]
             {
-                tc2
+                lineTaxCategory
             };
 
             il.Item.Name = new NameType1() { Value = "Artikal 2" };

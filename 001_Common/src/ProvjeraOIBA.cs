@@ -9,13 +9,12 @@ namespace Common
         {
             if (String.IsNullOrEmpty(oib) || !Regex.IsMatch(oib, @"^[0-9]{11}$")) return false;
 
-            string testOib = oib;
             int ostatak = 10;
             int kontrolni;
 
             for (int i = 0; i < 10; i++)
             {
-                ostatak = ostatak + Int32.Parse(testOib.Substring(i, 1));
+                ostatak = ostatak + Int32.Parse(oib.Substring(i, 1));
                 ostatak = ostatak % 10;
                 // A zero sum becomes 10 so doubling never yields 0, which keeps the remainder in
                 // 1..10 and the check digit in 1..10.
@@ -29,7 +28,7 @@ namespace Common
             // A remainder of 1 gives 10, which is not one digit, so it maps to check digit 0.
             if (kontrolni == 10) kontrolni = 0;
 
-            return kontrolni == Int32.Parse(testOib.Substring(10, 1));
+            return kontrolni == Int32.Parse(oib.Substring(10, 1));
 
         }
 

@@ -13,11 +13,13 @@ namespace Tests
             Assert.Equal("", error);
         }
 
-        [Fact]
-        public void WrongLengthIsReportedFirst()
+        [Theory]
+        [InlineData("1234567890")]
+        [InlineData(null)]
+        public void WrongLengthIsReportedFirst(string oib)
         {
             string error;
-            Assert.False(ProvjeraOIBa.OIB_Validacija("1234567890", out error));
+            Assert.False(ProvjeraOIBa.OIB_Validacija(oib, out error));
             Assert.Equal("OIB mora imati 11 znamenki", error);
         }
 

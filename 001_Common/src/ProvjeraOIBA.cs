@@ -37,7 +37,7 @@ namespace Common
             error = "";
 
             // Length is tested first so a wrong count gets its own message.
-            if (oib.Length != 11)
+            if (oib == null || oib.Length != 11)
             {
                 error = "OIB mora imati 11 znamenki";
                 return false;
